@@ -435,8 +435,8 @@ namespace PrinoVex.Recovery.WABSpace
                                     // Alternate Emails is split on ';' and written over the
                                     // primary addresses. A single entry replaces Email1Address, so
                                     // whichever of "E-mail Address" and "Alternate Emails" comes
-                                    // later in column order wins. Lists of four or more entries
-                                    // set nothing at all.
+                                    // later in column order wins. Lists of three or more entries
+                                    // set the first three.
                                     string[] strAltEmails = currRow[itemColumn].ToString().Split(new char[] { ';' }); ;
                                     switch (strAltEmails.Length)
                                     {
@@ -449,7 +449,7 @@ namespace PrinoVex.Recovery.WABSpace
                                             redContactItem.Email2Address = strAltEmails[1];
                                             break;
 
-                                        case 3:
+                                        default:
                                             redContactItem.Email1Address = strAltEmails[0];
                                             redContactItem.Email2Address = strAltEmails[1];
                                             redContactItem.Email3Address = strAltEmails[2];
@@ -746,13 +746,6 @@ namespace PrinoVex.Recovery.WABSpace
                             strTempValue = itemRow["Job Title"].ToString().TrimEnd(new char[] { '\0' });
                             strFileData += Environment.NewLine + "TITLE;ENCODING=QUOTED-PRINTABLE:" + strTempValue;
                         }
-                        // Phone
-                        if (itemRow["Business Phone"].ToString() != "")
-                        {
-                            strTempValue = itemRow["Business Phone"].ToString().TrimEnd(new char[] { '\0' });
-                            strFileData += Environment.NewLine + "TEL;WORK;VOICE;ENCODING=QUOTED-PRINTABLE:" + strTempValue;
-                        }
-
                         // Home Phone
                         if (itemRow["Home Phone"].ToString() != "")
                         {
@@ -855,13 +848,13 @@ namespace PrinoVex.Recovery.WABSpace
                             try
                             {
                                 var objBirthday = Convert.ToDateTime(itemRow["Birthday"]);
-                                // The month is zero-padded but the day is not. For example, 7
-                                // March 1990 gives "1990-03-7". A date that cannot be parsed
-                                // leaves out BDAY and keeps the rest of the card.
+                                // The month and the day are zero-padded. For example, 7 March
+                                // 1990 gives "1990-03-07". A date that cannot be parsed leaves
+                                // out BDAY and keeps the rest of the card.
                                 strFileData = strFileData + Environment.NewLine
                                     + "BDAY:" + objBirthday.Year + "-"
                                     + ((objBirthday.Month.ToString().Length == 2) ? (objBirthday.Month).ToString() : ("0" + objBirthday.Month)) + "-"
-                                    + objBirthday.Day;
+                                    + objBirthday.Day.ToString("00");
                             }
                             catch (Exception)
                             {
@@ -1029,7 +1022,7 @@ namespace PrinoVex.Recovery.WABSpace
                                 // written so later columns stay aligned.
                                 if (!Convert.IsDBNull(dtaRow[j]))
                                 {
-                                    strTempValue = dtaRow[j].ToString();
+                                    strTempValue = dtaRow[j].ToString().TrimEnd(new char[] { '\0' });
                                     removeInvalidCharacters(ref strTempValue);
                                     if (j == 3)
                                     {

@@ -276,11 +276,11 @@ namespace PrinoVex.Recovery.WABSpace
                         }//END While
                         if (Found)
                             break;
-                        if (f_offset != -1)
+                        if (WabFile.BaseStream.Position < FInfo.Length)
                         {
                             // Steps back three bytes so that a pattern split across two 256-byte
-                            // blocks still appears whole in the next block. This happens only once
-                            // any match offset has been computed.
+                            // blocks still appears whole in the next block. This happens whenever
+                            // the read has not reached the end of the file.
                             WabFile.BaseStream.Seek(-3, SeekOrigin.Current);
                         }
                     }//END While
@@ -330,9 +330,8 @@ namespace PrinoVex.Recovery.WABSpace
                         break;
                     }
                     read = true;
-                    // The counter is assigned before it is incremented, so NoOfContacts and Count2
-                    // end up one less than the number of valid pairs read.
-                    this.NoOfContacts = Count2 = i++;
+                    // NoOfContacts and Count2 hold the number of valid pairs read so far.
+                    this.NoOfContacts = Count2 = ++i;
                     // The first offset seen for a duplicate record id is kept, and later ones are
                     // ignored.
                     if (!RecID_OffsetMap.ContainsKey(IndexID))
@@ -833,23 +832,19 @@ namespace PrinoVex.Recovery.WABSpace
 
             if (!FilterBuilt && (p_strFirstNameFilter != null) && (p_strFirstNameFilter != string.Empty))
             {
-                // The letters apply only when the search term is empty. When both are given,
-                // neither filter is built and an empty table is returned.
-                if ((p_strAllFieldFilter == null) || (p_strAllFieldFilter == string.Empty))
+                // The letters apply whenever they are given, and the search term is then ignored.
+                if (p_strFirstNameFilter != "#ALL#")
                 {
-                    if (p_strFirstNameFilter != "#ALL#")
-                    {
-                        char[] c = p_strFirstNameFilter.ToCharArray();
-                        for (int i = 0; i < c.Length; i++)
-                        {//FIRST_NAME LIKE 'j%'
-                            // Each character becomes its own prefix test on Name. For example,
-                            // "ab" becomes [Name] LIKE 'a%' OR [Name] LIKE 'b%'.
-                            strFilter = strFilter + "[Name] LIKE '" + EscapeLikeValue(c[i].ToString()) + "%'";
-                            if (i < c.Length - 1)
-                                strFilter = strFilter + " OR ";
-                        }
-                        FilterBuilt = true;
+                    char[] c = p_strFirstNameFilter.ToCharArray();
+                    for (int i = 0; i < c.Length; i++)
+                    {//FIRST_NAME LIKE 'j%'
+                        // Each character becomes its own prefix test on Name. For example,
+                        // "ab" becomes [Name] LIKE 'a%' OR [Name] LIKE 'b%'.
+                        strFilter = strFilter + "[Name] LIKE '" + EscapeLikeValue(c[i].ToString()) + "%'";
+                        if (i < c.Length - 1)
+                            strFilter = strFilter + " OR ";
                     }
+                    FilterBuilt = true;
                 }
             }
 

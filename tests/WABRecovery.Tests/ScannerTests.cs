@@ -11,16 +11,9 @@ namespace WABRecovery.Tests
 {
     public class ScannerTests
     {
-        private static WABScanner Scan(string p_strPath)
-        {
-            WABScanner objScanner = new WABScanner();
-            objScanner.OpenWabFile(p_strPath);
-            Assert.True(objScanner.ScanWABFile());
-            return objScanner;
-        }
-
         /// <summary>
-        /// Scans the file on another thread, so that a scan that never returns fails the test.
+        /// Scans the file on another thread, so that a scan that never returns fails the test; null
+        /// when ScanWABFile returns false.
         /// </summary>
         private static async Task<WABScanner> ScanInTime(string p_strPath)
         {
@@ -77,9 +70,9 @@ namespace WABRecovery.Tests
         }
 
         [Fact]
-        public void FilterByLettersOrSearchTerm()
+        public async Task FilterByLettersOrSearchTerm()
         {
-            WABScanner objScanner = Scan(TestData.WabFile("Ann Archer", "Bob Baker", "Cy Baker", "Di Dent"));
+            WABScanner objScanner = await ScanInTime(TestData.WabFile("Ann Archer", "Bob Baker", "Cy Baker", "Di Dent"));
             Func<DataTable, string> Names = dtab => string.Join(",", dtab.Rows.Cast<DataRow>().Select(dr => dr["Name"]));
 
             Assert.Equal("Ann Archer,Bob Baker", Names(objScanner.FilterContacts("ab", "")));

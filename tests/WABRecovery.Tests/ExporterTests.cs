@@ -91,12 +91,15 @@ namespace WABRecovery.Tests
             Assert.Contains("Email2Address: b@x.org", strItem);
             Assert.Contains("Email3Address: c@x.org", strItem);
 
-            // CSV: the NUL terminators of recovered values are not written.
+            // CSV: the NUL terminators of recovered values are not written, those inside a list
+            // as the scanner leaves it included.
+            dtabContacts.Rows[0]["Alternate Emails"] = "a@x.org\0;b@x.org\0";
             string strCsv = Path.Combine(strFolder, "saved.csv");
             Assert.True(new WABExporter().ExportWAB(dtabContacts, (int)WABExporter.SaveAs.CSV, strCsv));
             byte[] arrCsv = File.ReadAllBytes(strCsv);
             Assert.DoesNotContain((byte)0, arrCsv);
             Assert.Contains(",Ann Archer,", File.ReadAllText(strCsv));
+            Assert.Contains(",a@x.org;b@x.org" + Environment.NewLine, File.ReadAllText(strCsv));
         }
     }
 }

@@ -1022,7 +1022,7 @@ namespace PrinoVex.Recovery.WABSpace
                                 // written so later columns stay aligned.
                                 if (!Convert.IsDBNull(dtaRow[j]))
                                 {
-                                    strTempValue = dtaRow[j].ToString().TrimEnd(new char[] { '\0' });
+                                    strTempValue = dtaRow[j].ToString().Replace("\0", "");
                                     removeInvalidCharacters(ref strTempValue);
                                     if (j == 3)
                                     {

@@ -677,6 +677,7 @@ namespace PrinoVex.Recovery.WABSpace
             int iRecCnt = 0;
             int lastpercentage = 0;
             int iCtr = 0;
+            bool bSaved = false;
 
             try
             {
@@ -778,7 +779,7 @@ namespace PrinoVex.Recovery.WABSpace
                         }
 
                         // Home Address
-                        if (itemRow["Home Street"].ToString() != "" || itemRow["Home City"].ToString() != "" || itemRow["Home Country/Region"].ToString() != "" || itemRow["Home Postal Code"].ToString() != "")
+                        if (itemRow["Home Street"].ToString() != "" || itemRow["Home City"].ToString() != "" || itemRow["Home State"].ToString() != "" || itemRow["Home Country/Region"].ToString() != "" || itemRow["Home Postal Code"].ToString() != "")
                         {
                             // The home address starts with two empty components, so Street lands
                             // in the third slot of ADR. The work address instead puts Office
@@ -793,7 +794,7 @@ namespace PrinoVex.Recovery.WABSpace
                         }
 
                         // Business Address
-                        if (itemRow["Business Street"].ToString() != "" || itemRow["Business City"].ToString() != "" || itemRow["Business State"].ToString() != "" || itemRow["Business Postal Code"].ToString() != "")
+                        if (itemRow["Business Street"].ToString() != "" || itemRow["Business City"].ToString() != "" || itemRow["Business State"].ToString() != "" || itemRow["Business Postal Code"].ToString() != "" || itemRow["Business Country/Region"].ToString() != "")
                         {
                             strTempValue = ";" + itemRow["Office Location"].ToString().TrimEnd(new char[] { '\0' })
                                 + ";" + itemRow["Business Street"].ToString().TrimEnd(new char[] { '\0' })
@@ -865,9 +866,9 @@ namespace PrinoVex.Recovery.WABSpace
                         if (itemRow["Notes"].ToString() != "")
                         {
                             strTempValue = itemRow["Notes"].ToString().TrimEnd(new char[] { '\0' });
-                            // Only CRLF pairs in notes are flattened to spaces, so the note stays
-                            // on one vCard line.
-                            strTempValue = strTempValue.Replace(Environment.NewLine, " "); // Replacing new line character in Notes section with space
+                            // Line breaks in notes, CRLF pairs and lone CRs or LFs alike, are
+                            // flattened to spaces, so the note stays on one vCard line.
+                            strTempValue = strTempValue.Replace("\r\n", " ").Replace('\r', ' ').Replace('\n', ' '); // Replacing new line character in Notes section with space
                             strFileData += Environment.NewLine + "NOTE;ENCODING=QUOTED-PRINTABLE:" + strTempValue;
                         }
 
@@ -895,7 +896,10 @@ namespace PrinoVex.Recovery.WABSpace
                         // The file number is taken after iCtr is incremented, so the first file is
                         // Recovered_Contact_1.vcf. If a row throws before the increment, its
                         // number is not used up and the next row gets that number.
-                        SaveVCard(p_strDestPath + "\\Recovered_Contact_" + iCtr.ToString() + ".vcf", strFileData);
+                        if (SaveVCard(p_strDestPath + "\\Recovered_Contact_" + iCtr.ToString() + ".vcf", strFileData))
+                        {
+                            bSaved = true;
+                        }
                         strFileData = ""; // Emptying the string for next use
                     }
                     catch (Exception ex)
@@ -908,14 +912,14 @@ namespace PrinoVex.Recovery.WABSpace
             {
                 m_objLogFile.Fatal("exportDataTableToVCARD: Exception exporting contacts no:" + ex.Message);
             }
-            // The VCard export reports 100% and returns true even when some rows or files failed;
-            // those failures appear only in the log.
+            // The VCard export reports 100%, and returns true when at least one card was saved or
+            // the table has no rows; rows or files that failed appear only in the log.
             lastpercentage = 100;
             if (ExportContact != null)
             {
                 ExportContact(lastpercentage, p_dataTableObj.Rows.Count);
             }
-            return true;
+            return bSaved || p_dataTableObj.Rows.Count == 0;
         }
 
         /// <summary>
@@ -928,11 +932,11 @@ namespace PrinoVex.Recovery.WABSpace
         {
             try
             {
-                FileStream objFile = File.Create(strDestination);
+                using FileStream objFile = File.Create(strDestination);
                 // Write(byte[]) writes the raw bytes with no length prefix, so the file holds the
                 // text in the system ANSI code page. The ASCII encoding given to the writer
                 // applies only to string writes.
-                BinaryWriter msSave = new BinaryWriter(objFile, Encoding.ASCII);
+                using BinaryWriter msSave = new BinaryWriter(objFile, Encoding.ASCII);
 
                 msSave.Write(Encoding.Default.GetBytes(data));
 
@@ -1072,6 +1076,11 @@ namespace PrinoVex.Recovery.WABSpace
             {
                 m_objLogFile.Fatal("exportDataTableToCSV: Exception exporting contacts no:" + iCtr + "; Exception 2: " + ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (objSWriter != null)
+                    objSWriter.Close();
             }
         }
 

@@ -401,7 +401,7 @@ namespace PrinoVex.Recovery.WABSpace
             System.Data.DataRow newRow = m_dtabContacts.NewRow();
             System.Data.DataRow newRowGrid = m_dtabContactsForGrid.NewRow();
             int RefType, NoOfArrayItems;
-            BinaryReader WABFile = new BinaryReader(new FileStream(FilePath, FileMode.Open));
+            using BinaryReader WABFile = new BinaryReader(new FileStream(FilePath, FileMode.Open));
             WABFile.BaseStream.Seek(Offset, SeekOrigin.Begin);
             WABContact Contact = new WABContact();
 

@@ -15,7 +15,7 @@ namespace PrinoVex.Recovery.WABSpace
 
         private byte[] MagicNo;
         private int Count1;
-        private int Count2;
+        private int IndexCount;
         private string FilePath;
         public int NoOfContacts;
         private Hashtable RecID_OffsetMap;//key=recordid , value=offset to it's data
@@ -76,7 +76,7 @@ namespace PrinoVex.Recovery.WABSpace
             m_dtabContactsForGrid = new DataTable();
             InitDataTab();
             Count1 = 0;
-            Count2 = 0;
+            IndexCount = 0;
             NoOfContacts = 0;
         }
         /// <summary>
@@ -177,7 +177,7 @@ namespace PrinoVex.Recovery.WABSpace
             {
 
                 if (ContactFound != null)
-                    ContactFound(10, Count2, "Scanning");
+                    ContactFound(10, IndexCount, "Scanning");
 
                 int i = 0, Count = 0, LastCount = 0;
                 // Records are visited in Hashtable key order, not file order, so rows are added in
@@ -298,7 +298,7 @@ namespace PrinoVex.Recovery.WABSpace
             return Found;
         }
         /// <summary>
-        /// Reads IndexID,IndexNo. and DataId,DataNo from the Offset specified(after verifying data)
+        /// Reads RecordId,DataOffset pairs from the Offset specified(after verifying data)
         /// Stores in a HashTable of Indexes
         /// </summary>
         /// <param name="WabFile">curent file handle</param>
@@ -318,25 +318,25 @@ namespace PrinoVex.Recovery.WABSpace
                 WabFile.BaseStream.Seek(f_offset, SeekOrigin.Begin);
                 while (WabFile.BaseStream.Position < FInfo.Length)
                 {
-                    int IndexID = WabFile.ReadInt32();
+                    int RecordId = WabFile.ReadInt32();
                     // The stored offset is shifted back by the same distance the pattern was found
                     // before 2212. A result below zero cannot be a file position and ends the run.
-                    int IndexNo = WabFile.ReadInt32() - Convert.ToInt32(BytesDeleted);
+                    int DataOffset = WabFile.ReadInt32() - Convert.ToInt32(BytesDeleted);
                     // Records are read as pairs of record id and data offset until one fails the
                     // check. The first bad pair ends the index and restores the reader position.
-                    if ((IndexNo < 0) || !IsValidIndexNumber(WabFile, IndexID, IndexNo))
+                    if ((DataOffset < 0) || !IsValidIndexNumber(WabFile, RecordId, DataOffset))
                     {
                         WabFile.BaseStream.Position = CurrentOffset;
                         break;
                     }
                     read = true;
-                    // NoOfContacts and Count2 hold the number of valid pairs read so far.
-                    this.NoOfContacts = Count2 = ++i;
+                    // NoOfContacts and IndexCount hold the number of valid pairs read so far.
+                    this.NoOfContacts = IndexCount = ++i;
                     // The first offset seen for a duplicate record id is kept, and later ones are
                     // ignored.
-                    if (!RecID_OffsetMap.ContainsKey(IndexID))
+                    if (!RecID_OffsetMap.ContainsKey(RecordId))
                     {
-                        RecID_OffsetMap.Add(IndexID, IndexNo);
+                        RecID_OffsetMap.Add(RecordId, DataOffset);
                     }
                 }//end while
                 WabFile.BaseStream.Position = CurrentOffset;
@@ -351,10 +351,10 @@ namespace PrinoVex.Recovery.WABSpace
         /// Checks wether record is valid or not 
         /// </summary>
         /// <param name="WABFile"></param>
-        /// <param name="IndexNo"></param>
-        /// <param name="f_offset"></param>
+        /// <param name="RecordId"></param>
+        /// <param name="DataOffset"></param>
         /// <returns></returns>
-        private bool IsValidIndexNumber(BinaryReader WABFile, int IndexNo, int f_offset)
+        private bool IsValidIndexNumber(BinaryReader WABFile, int RecordId, int DataOffset)
         {
             long CurrentOffset = 0;
             FileInfo FInfo = null;
@@ -362,12 +362,11 @@ namespace PrinoVex.Recovery.WABSpace
             {
                 FInfo = new FileInfo(FilePath);
                 CurrentOffset = WABFile.BaseStream.Position;
-                // Because of the swapped names, f_offset here holds the data offset. The data
-                // header's third int is compared with the record id.
-                WABFile.BaseStream.Seek(f_offset + 8, SeekOrigin.Begin);
+                // The data header's third int is compared with the record id.
+                WABFile.BaseStream.Seek(DataOffset + 8, SeekOrigin.Begin);
                 if (WABFile.BaseStream.Position < FInfo.Length)
                 {
-                    if (WABFile.ReadInt32().Equals(IndexNo))
+                    if (WABFile.ReadInt32().Equals(RecordId))
                     {
                         WABFile.BaseStream.Position = CurrentOffset;
                         return true;
@@ -423,11 +422,11 @@ namespace PrinoVex.Recovery.WABSpace
 
             // These per-item lengths are read only to move the reader past them to the property
             // entries.
-            int[] PrecedingLenghtArray = new int[NoOfArrayItems];
+            int[] PrecedingLengthArray = new int[NoOfArrayItems];
 
             for (int i = 0; i < NoOfArrayItems; i++)
             {
-                PrecedingLenghtArray[i] = WABFile.ReadInt32();
+                PrecedingLengthArray[i] = WABFile.ReadInt32();
             }
 
             // The check comes after the length table is read, so skipped records still consume it.
@@ -810,7 +809,7 @@ namespace PrinoVex.Recovery.WABSpace
         {
             string strFilter = string.Empty;
             bool FilterBuilt = false;
-            DataTable m_dtFiltered = new DataTable();
+            DataTable dtFiltered = new DataTable();
 
             // A non-empty letter filter takes priority; the search term is used only when the
             // letter filter is empty. "#ALL#" in either argument means no filter at all.
@@ -858,20 +857,20 @@ namespace PrinoVex.Recovery.WABSpace
                 {
                     // No usable filter gives an empty table with no columns, not null. Null is
                     // returned only when Select throws.
-                    return m_dtFiltered;
+                    return dtFiltered;
                 }
             }
 
             try
             {
-                m_dtFiltered = new DataTable();                       
+                dtFiltered = new DataTable();                       
                 if (m_dtabContacts != null)
                 {
                     // Clone copies only the grid columns, so every result has the same shape as
                     // the grid table.
-                    m_dtFiltered = m_dtabContactsForGrid.Clone();
+                    dtFiltered = m_dtabContactsForGrid.Clone();
                 }     
-                m_dtFiltered.Rows.Clear();
+                dtFiltered.Rows.Clear();
                 if (m_dtabContactsForGrid != null)
                 {
                     if ((m_dtabContactsForGrid != null)
@@ -882,7 +881,7 @@ namespace PrinoVex.Recovery.WABSpace
                         DataRow[] dr = m_dtabContactsForGrid.Select(strFilter, "[Name] ASC");
                         foreach (DataRow rowData in dr)
                         {
-                            m_dtFiltered.ImportRow(rowData);
+                            dtFiltered.ImportRow(rowData);
                         }
                     }
                 }
@@ -890,9 +889,9 @@ namespace PrinoVex.Recovery.WABSpace
             catch (Exception Ex)
             {
                 m_objLogFile.Fatal("GetContacts: Exception getting contacts for filter:" + strFilter + "; Exception : " + Ex.Message);
-                m_dtFiltered = null;
+                dtFiltered = null;
             }
-            return m_dtFiltered;
+            return dtFiltered;
         }
 
         #endregion [ Contact related Methods ]

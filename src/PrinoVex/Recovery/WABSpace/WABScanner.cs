@@ -5,7 +5,7 @@ using System.Data;
 using System.Drawing;
 using System.Collections;
 using System.Windows.Forms;
-using System.Text;//ASCIIEncoding,UnicodeEncoding,StringBuilder
+using System.Text;//Encoding,StringBuilder
 
 namespace PrinoVex.Recovery.WABSpace
 {
@@ -607,7 +607,7 @@ namespace PrinoVex.Recovery.WABSpace
                         break;
                     case 12291: //PR_WAB_EMAIL_ADDRESS
                         newRow["E-mail Address"] = strValue;
-                        newRowGrid["E-mail Address"] = strValue.TrimEnd(new char[] { '\0' }); ;
+                        newRowGrid["E-mail Address"] = strValue.TrimEnd(new char[] { '\0' });
                         break;
                     case 14913: //PR_WAB_ANNIVERSARY
                         newRow["Anniversary"] = strValue;
@@ -657,19 +657,14 @@ namespace PrinoVex.Recovery.WABSpace
                 case 6:
                     return BitConverter.ToInt64(data, 0).ToString();
                 case 64:
-                    long date = BitConverter.ToInt64(data, 0);
                     // Dates are stored as Windows FILETIME, which counts 100 ns ticks since 1601
                     // in UTC. FromFileTime converts them to local time, and ToString uses the
                     // current culture.
-                    DateTime convertedDate = DateTime.FromFileTime(date);
-                    return convertedDate.ToString();
+                    return DateTime.FromFileTime(BitConverter.ToInt64(data, 0)).ToString();
                 case 7:
-                    Int64 Date = BitConverter.ToInt64(data, 0);
-                    DateTime ConvertedDate = DateTime.FromFileTime(Date);
-                    return ConvertedDate.ToString();
+                    return DateTime.FromFileTime(BitConverter.ToInt64(data, 0)).ToString();
                 case 10:
-                    int errcode = BitConverter.ToInt32(data, 0);
-                    return errcode.ToString();
+                    return BitConverter.ToInt32(data, 0).ToString();
                 case 11:
                     if (data[0] == 0)
                         return "false";
@@ -680,14 +675,11 @@ namespace PrinoVex.Recovery.WABSpace
                 case 20:
                     return BitConverter.ToUInt64(data, 0).ToString();
                 case 30:
-                    System.Text.ASCIIEncoding ascii = new System.Text.ASCIIEncoding();
-                    return ascii.GetString(data);
+                    return Encoding.ASCII.GetString(data);
                 case 31:
-                    System.Text.UnicodeEncoding unicode = new System.Text.UnicodeEncoding();
-                    return unicode.GetString(data);
+                    return Encoding.Unicode.GetString(data);
                 case 72:
-                    Guid globalid = new Guid(data);
-                    return globalid.ToString();
+                    return new Guid(data).ToString();
 
                 case 258:
                     //For persist only
@@ -717,7 +709,6 @@ namespace PrinoVex.Recovery.WABSpace
                     //Emails
                     MemoryStream strm = new MemoryStream(data);
                     BinaryReader rd = new BinaryReader(strm);
-                    System.Text.ASCIIEncoding ascii1 = new System.Text.ASCIIEncoding();
                     string s = "";
                     //Don't no what to do with Array Element Cound normally it's 1,So always true
                     for (int i = 0; i < ArrayElementCount; i++)
@@ -731,7 +722,7 @@ namespace PrinoVex.Recovery.WABSpace
                         byte[] ByteArray = rd.ReadBytes(cnt);
                         // Elements are joined with commas and have no trailing separator. For
                         // example, "a@x" and "b@y" become "a@x,b@y".
-                        s = s + ascii1.GetString(ByteArray);
+                        s = s + Encoding.ASCII.GetString(ByteArray);
                         if (i != ArrayElementCount - 1)
                             s += ",";
                     }
@@ -742,7 +733,6 @@ namespace PrinoVex.Recovery.WABSpace
                     //first name & their spouse
                     MemoryStream str = new MemoryStream(data);
                     BinaryReader rd1 = new BinaryReader(str);
-                    System.Text.UnicodeEncoding uni = new System.Text.UnicodeEncoding();
                     string s1 = "";
                     for (int i = 0; i < ArrayElementCount; i++)
                     {
@@ -752,7 +742,7 @@ namespace PrinoVex.Recovery.WABSpace
                         byte[] Buffer1 = rd1.ReadBytes(Count);
                         // UTF-16 elements are joined with semicolons, unlike the comma used for
                         // the ASCII array.
-                        s1 = s1 + uni.GetString(Buffer1);
+                        s1 = s1 + Encoding.Unicode.GetString(Buffer1);
                         if (i != ArrayElementCount - 1)
                             s1 += ";";
                     }

@@ -67,22 +67,22 @@ namespace PrinoVex.Recovery.WABSpace
                 // other value returns false without writing or logging.
                 switch (iChoice)
                 {
-                    case 1: // WAB
+                    case (int)SaveAs.WAB:
                         strExportType = "WAB";
                         bRes = ExportDataTableToWAB(dtabContacts, strDestPath);
                         break;
 
-                    case 2: // CSV
+                    case (int)SaveAs.CSV:
                         strExportType = "CSV";
                         bRes = ExportDataTableToCSV(dtabContacts, strDestPath);
                         break;
 
-                    case 3: // VCard
+                    case (int)SaveAs.VCard:
                         strExportType = "VCard";
                         bRes = ExportDataTableToVCARD(dtabContacts, strDestPath);
                         break;
 
-                    case 4: // PST
+                    case (int)SaveAs.PST:
                         strExportType = "PST";
                         bRes = ExportDataTableToPST(dtabContacts, strDestPath);
                         break;
@@ -96,7 +96,7 @@ namespace PrinoVex.Recovery.WABSpace
             }
             catch (Exception e)
             {
-                m_objLogFile.Fatal("ExportWAB : Exception exporting file : " + strDestPath + " as " + ((1 == iChoice) ? "WAB" : "CSV") + "; Exception : " + e.Message);
+                m_objLogFile.Fatal("ExportWAB : Exception exporting file : " + strDestPath + " as " + (((int)SaveAs.WAB == iChoice) ? "WAB" : "CSV") + "; Exception : " + e.Message);
                 return false;
             }
         }
@@ -437,7 +437,7 @@ namespace PrinoVex.Recovery.WABSpace
                                     // whichever of "E-mail Address" and "Alternate Emails" comes
                                     // later in column order wins. Lists of three or more entries
                                     // set the first three.
-                                    string[] strAltEmails = currRow[itemColumn].ToString().Split(new char[] { ';' }); ;
+                                    string[] strAltEmails = currRow[itemColumn].ToString().Split(new char[] { ';' });
                                     switch (strAltEmails.Length)
                                     {
                                         case 1:
@@ -854,7 +854,7 @@ namespace PrinoVex.Recovery.WABSpace
                                 // out BDAY and keeps the rest of the card.
                                 strFileData = strFileData + Environment.NewLine
                                     + "BDAY:" + objBirthday.Year + "-"
-                                    + ((objBirthday.Month.ToString().Length == 2) ? (objBirthday.Month).ToString() : ("0" + objBirthday.Month)) + "-"
+                                    + objBirthday.Month.ToString("00") + "-"
                                     + objBirthday.Day.ToString("00");
                             }
                             catch (Exception)

@@ -118,8 +118,8 @@ namespace PrinoVex.Recovery.WABSpace
 
             WABLib.wjwabClass objWABFile;
 
-            int iRecCnt = 0;
-            int lastpercentage = 0;
+            int iReportedPercentage = 0;
+            int iPercentage = 0;
             int iCtr = 0;
 
             try
@@ -137,8 +137,8 @@ namespace PrinoVex.Recovery.WABSpace
                     return false;
                 }
 
-                iRecCnt = 0;
-                lastpercentage = 0;
+                iReportedPercentage = 0;
+                iPercentage = 0;
                 iCtr = 0;
 
                 foreach (DataRow drCurrRow in p_dataTableObj.Rows)
@@ -312,24 +312,24 @@ namespace PrinoVex.Recovery.WABSpace
 
                     iCtr++;
                     //////////// For event update
-                    lastpercentage = (iCtr * 100) / (p_dataTableObj.Rows.Count);
+                    iPercentage = (iCtr * 100) / (p_dataTableObj.Rows.Count);
                     // The event fires only when the integer percentage has risen by at least 5
                     // since the last report. For example, with 40 rows, row 2 gives (2*100)/40 = 5
                     // and is reported, while row 3 gives 7 and is not. An empty table never enters
                     // the loop, so the division by Rows.Count never runs with zero.
-                    if (ExportContact != null && (lastpercentage - iRecCnt >= 5))
+                    if (ExportContact != null && (iPercentage - iReportedPercentage >= 5))
                     {
-                        ExportContact(lastpercentage, iCtr);
-                        iRecCnt = lastpercentage;
+                        ExportContact(iPercentage, iCtr);
+                        iReportedPercentage = iPercentage;
                     }
                 }
 
                 // 100% is always reported once after the loop, whatever the throttled updates last
                 // sent, including when the table has no rows.
-                lastpercentage = 100;
+                iPercentage = 100;
                 if (ExportContact != null)
                 {
-                    ExportContact(lastpercentage, p_dataTableObj.Rows.Count);
+                    ExportContact(iPercentage, p_dataTableObj.Rows.Count);
                 }
                 // Close is reached only on success. Every earlier exit leaves the file object as
                 // it is.
@@ -355,8 +355,8 @@ namespace PrinoVex.Recovery.WABSpace
             RDOFolder redRootFolder = null;
             RDOContactItem redContactItem = null;
 
-            int iRecCntPst = 0;
-            int lastpercentagePst = 0;
+            int iReportedPercentagePst = 0;
+            int iPercentagePst = 0;
             int iCtrPst = 0;
 
             try
@@ -386,8 +386,8 @@ namespace PrinoVex.Recovery.WABSpace
                 redPstStore.ValidateIPMTree();
                 redRootFolder = redPstStore.GetDefaultFolder(rdoDefaultFolders.olFolderContacts);
 
-                iRecCntPst = 0;
-                lastpercentagePst = 0;
+                iReportedPercentagePst = 0;
+                iPercentagePst = 0;
                 iCtrPst = 0;
 
                 foreach (DataRow currRow in p_dataTableObj.Rows)
@@ -625,18 +625,18 @@ namespace PrinoVex.Recovery.WABSpace
                     // stops the export and the method returns false.
                     iCtrPst++;
                     //////////// For event update
-                    lastpercentagePst = (iCtrPst * 100) / (p_dataTableObj.Rows.Count);
-                    if (ExportContact != null && (lastpercentagePst - iRecCntPst >= 5))
+                    iPercentagePst = (iCtrPst * 100) / (p_dataTableObj.Rows.Count);
+                    if (ExportContact != null && (iPercentagePst - iReportedPercentagePst >= 5))
                     {
-                        ExportContact(lastpercentagePst, iCtrPst);
-                        iRecCntPst = lastpercentagePst;
+                        ExportContact(iPercentagePst, iCtrPst);
+                        iReportedPercentagePst = iPercentagePst;
                     }
                 }
 
-                lastpercentagePst = 100;
+                iPercentagePst = 100;
                 if (ExportContact != null)
                 {
-                    ExportContact(lastpercentagePst, p_dataTableObj.Rows.Count);
+                    ExportContact(iPercentagePst, p_dataTableObj.Rows.Count);
                 }
 
                 // Collecting here lets COM wrappers for the saved items be released before the
@@ -674,8 +674,8 @@ namespace PrinoVex.Recovery.WABSpace
             string strFileData = "";
             string strTempValue = "";
 
-            int iRecCnt = 0;
-            int lastpercentage = 0;
+            int iReportedPercentage = 0;
+            int iPercentage = 0;
             int iCtr = 0;
             bool bSaved = false;
 
@@ -881,11 +881,11 @@ namespace PrinoVex.Recovery.WABSpace
 
                         //////////// For event update
                         iCtr++;
-                        lastpercentage = (iCtr * 100) / (p_dataTableObj.Rows.Count);
-                        if (ExportContact != null && (lastpercentage - iRecCnt >= 5))
+                        iPercentage = (iCtr * 100) / (p_dataTableObj.Rows.Count);
+                        if (ExportContact != null && (iPercentage - iReportedPercentage >= 5))
                         {
-                            ExportContact(lastpercentage, iCtr);
-                            iRecCnt = lastpercentage;
+                            ExportContact(iPercentage, iCtr);
+                            iReportedPercentage = iPercentage;
                         }
 
                         //END
@@ -914,10 +914,10 @@ namespace PrinoVex.Recovery.WABSpace
             }
             // The VCard export reports 100%, and returns true when at least one card was saved or
             // the table has no rows; rows or files that failed appear only in the log.
-            lastpercentage = 100;
+            iPercentage = 100;
             if (ExportContact != null)
             {
-                ExportContact(lastpercentage, p_dataTableObj.Rows.Count);
+                ExportContact(iPercentage, p_dataTableObj.Rows.Count);
             }
             return bSaved || p_dataTableObj.Rows.Count == 0;
         }
@@ -960,8 +960,8 @@ namespace PrinoVex.Recovery.WABSpace
         /// <returns>Returns bool value specifing whether function was able to execute fully or not.</returns>
         private bool ExportDataTableToCSV(DataTable p_dataTableObj, string p_strDestPath)
         {
-            int iRecCnt = 0;
-            int lastpercentage = 0;
+            int iReportedPercentage = 0;
+            int iPercentage = 0;
             int iCtr = 0;
             bool[] useColumn = null;
             string strTempValue = "";
@@ -1054,20 +1054,20 @@ namespace PrinoVex.Recovery.WABSpace
                     iCtr++;
 
                     //////////// For event update
-                    lastpercentage = (iCtr * 100) / (p_dataTableObj.Rows.Count);
-                    if (ExportContact != null && (lastpercentage - iRecCnt >= 5))
+                    iPercentage = (iCtr * 100) / (p_dataTableObj.Rows.Count);
+                    if (ExportContact != null && (iPercentage - iReportedPercentage >= 5))
                     {
-                        ExportContact(lastpercentage, iCtr);
-                        iRecCnt = lastpercentage;
+                        ExportContact(iPercentage, iCtr);
+                        iReportedPercentage = iPercentage;
                     }
                 }
 
                 objSWriter.Close();
 
-                lastpercentage = 100;
+                iPercentage = 100;
                 if (ExportContact != null)
                 {
-                    ExportContact(lastpercentage, p_dataTableObj.Rows.Count);
+                    ExportContact(iPercentage, p_dataTableObj.Rows.Count);
                 }
 
                 return true;

@@ -170,7 +170,7 @@ namespace OutlookStyleControls
 			{
 				// Text always starts at x = 36 (12 + 24, past the icon column) and is centred
 				// vertically. Height 30 with a 13 px font puts it at y + 9.
-				graphics.DrawString(Text, parent.Font, Brushes.Black, (float)(12 + 24), (float)(y + (Height / 2) - (parent.Font.Height / 2)));
+				graphics.DrawString(Text, parent.Font, Brushes.Black, 12 + 24, y + (Height / 2) - (parent.Font.Height / 2));
 			}
 
 			//Draw image

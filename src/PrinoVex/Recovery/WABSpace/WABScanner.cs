@@ -660,7 +660,6 @@ namespace PrinoVex.Recovery.WABSpace
                     // Dates are stored as Windows FILETIME, which counts 100 ns ticks since 1601
                     // in UTC. FromFileTime converts them to local time, and ToString uses the
                     // current culture.
-                    return DateTime.FromFileTime(BitConverter.ToInt64(data, 0)).ToString();
                 case 7:
                     return DateTime.FromFileTime(BitConverter.ToInt64(data, 0)).ToString();
                 case 10:
